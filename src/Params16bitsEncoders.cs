@@ -158,6 +158,11 @@ namespace Params16bitsEncoders {
             int i=0;
             int j=0;
             foreach(FileContentElement element in content) {
+                // Stops once fewer than two bytes remain, so shorter data updates only the leading
+                // elements and a trailing odd byte is not read here.
+                if (i + 2 > fileData.Length) {
+                    break;
+                }
                 elementValue = element.GetAttribute();
                 // Rebuilds a value from two bytes, low byte first: bytes 0x34, 0x12 give 0x1234.
                 ushort convertedValue = (ushort)((fileData[i+1] <<8) | fileData[i]);
@@ -168,11 +173,6 @@ namespace Params16bitsEncoders {
                 }
                 i=i+2;
                 j++;
-                // Stops once fewer than two bytes remain, so shorter data updates only the leading
-                // elements and a trailing odd byte is not read here.
-                if (i + 2 > fileData.Length) {
-                    break;
-                }
             }
             
 
@@ -189,13 +189,10 @@ namespace Params16bitsEncoders {
                     else if (fileData.Length - i == 1) {
                         // A single trailing byte becomes the whole value, e.g. 0x07 gives 7.
                         convertedValue = (ushort)fileData[i];
+                        i = i + 1;
                     }
                     try {
 						elementValue.ChangeFrom(this, convertedValue);
-						// The offset moves one extra byte only after a successful change, so after
-						// a two-byte read the next value starts three bytes later; a failed change
-						// leaves it unmoved.
-						i++;
                     }
                     catch (Exception) {
                        // not the right value given, do nothing
