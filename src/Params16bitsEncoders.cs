@@ -50,13 +50,13 @@ namespace Params16bitsEncoders {
                 int i=0;
                 foreach(FileContentElement element in content) {       
                     IAttribute elementValue =element.GetAttribute();
-                    byte[] elementBytes = null;
+                    byte[] elementBytes = new byte[0];
                     if (elementValue!=null) {
                         elementBytes = elementValue.AsBytes();
                     }
                     
-                    // A value longer than two bytes is silently dropped in the packed layout,
-                    // leaving its bytes zero.
+                    // A value longer than two bytes, or an element with no attribute, is silently
+                    // dropped in the packed layout, leaving its bytes zero.
                     if (elementBytes.Length==2)  {                    
                         composedData[i]=elementBytes[0];
                         composedData[i+1]=elementBytes[1];                     
@@ -70,19 +70,23 @@ namespace Params16bitsEncoders {
             } else {
                   
                 // Each value takes two bytes, so three values give a six-byte array; only the
-                // first two bytes of each value are copied.
+                // first two bytes of each value are copied, and a byte that a value lacks stays zero.
                 composedData=new Byte[content.Count*2];
 
                 int i=0;
                 foreach(FileContentElement element in content) {            
                     IAttribute elementValue =element.GetAttribute();
-                    byte[] elementBytes = null;
+                    byte[] elementBytes = new byte[0];
                     if (elementValue!=null) {
                         elementBytes = elementValue.AsBytes();
                     }
                     
-                    composedData[i]=elementBytes[0];
-                    composedData[i+1]=elementBytes[1];
+                    if (elementBytes.Length>0) {
+                        composedData[i]=elementBytes[0];
+                    }
+                    if (elementBytes.Length>1) {
+                        composedData[i+1]=elementBytes[1];
+                    }
                     
                     i=i+2;
                     
@@ -190,6 +194,10 @@ namespace Params16bitsEncoders {
                         // A single trailing byte becomes the whole value, e.g. 0x07 gives 7.
                         convertedValue = (ushort)fileData[i];
                         i = i + 1;
+                    }
+                    else {
+                        // Elements past the end of the data are left unchanged.
+                        break;
                     }
                     try {
 						elementValue.ChangeFrom(this, convertedValue);

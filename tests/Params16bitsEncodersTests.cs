@@ -35,12 +35,14 @@ namespace Params16bitsEncoders.Tests {
         [Fact]
         public void EncodeContent_GivesTwoBytesAValueLowByteFirst() {
             Assert.Equal(new byte[] { 0x34, 0x12, 0x78, 0x56, 0xBC, 0x9A }, encoder.EncodeContent(ThreeValues()));
+            Assert.Equal(new byte[] { 0x07, 0x00, 0x00, 0x00 }, encoder.EncodeContent(File("0.1.0", new ValueAttribute(0x07, 1), null)));
         }
 
         [Fact]
         public void EncodeContent_PacksOnlyTwoValued0021xFilesIntoThreeBytes() {
             Assert.Equal(new byte[] { 0x34, 0x12, 0x07 },
                 encoder.EncodeContent(File("0.0.2.2", new ValueAttribute(0x1234, 2), new ValueAttribute(0x07, 1))));
+            Assert.Equal(new byte[] { 0x34, 0x12, 0x00 }, encoder.EncodeContent(File("0.0.2.1", null, new ValueAttribute(0x1234, 2))));
             Assert.Equal(new byte[] { 0x34, 0x12, 0x78, 0x56, 0x01, 0x00 },
                 encoder.EncodeContent(File("0.0.2.0", new ValueAttribute(0x1234, 2), new ValueAttribute(0x5678, 2), new ValueAttribute(1, 2))));
         }
@@ -70,6 +72,8 @@ namespace Params16bitsEncoders.Tests {
             Assert.Equal(new ulong[] { 1, 0x5678, 0x9ABC }, Values(file));
             encoder.WriteInFile(file, new byte[0]);
             Assert.Equal(new ulong[] { 1, 0x5678, 0x9ABC }, Values(file));
+            encoder.WriteInFile(file, new byte[] { 0x02, 0x00, 0x03 });
+            Assert.Equal(new ulong[] { 2, 3, 0x9ABC }, Values(file));
         }
 
         [Fact]
