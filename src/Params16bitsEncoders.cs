@@ -192,7 +192,7 @@ namespace Params16bitsEncoders {
                     }
                     else if (fileData.Length - i == 1) {
                         // A single trailing byte becomes the whole value, e.g. 0x07 gives 7.
-                        convertedValue = (ushort)fileData[i];
+                        convertedValue = fileData[i];
                         i = i + 1;
                     }
                     else {
