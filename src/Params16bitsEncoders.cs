@@ -160,7 +160,6 @@ namespace Params16bitsEncoders {
             IAttribute elementValue;
 
             int i=0;
-            int j=0;
             foreach(FileContentElement element in content) {
                 // Stops once fewer than two bytes remain, so shorter data updates only the leading
                 // elements and a trailing odd byte is not read here.
@@ -176,7 +175,6 @@ namespace Params16bitsEncoders {
                     // not the right value given, do nothing
                 }
                 i=i+2;
-                j++;
             }
             
 
@@ -205,7 +203,6 @@ namespace Params16bitsEncoders {
                     catch (Exception) {
                        // not the right value given, do nothing
                     }
-                    j++;
                 }
             }
         }
